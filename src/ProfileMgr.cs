@@ -20,6 +20,12 @@ namespace ByrToBmp
 		private string WorkBuffer = "";
 		//蓄積用
 		private int DummyLength;
+		/// <summary>
+		/// Encoding.Default for the writers, without a byte-order mark: under Mono it is UTF-8
+		/// with one, which would land in front of each appended section and each rewrite.
+		/// </summary>
+		private static readonly Encoding WriteEncoding =
+			Encoding.Default is UTF8Encoding ? new UTF8Encoding(false) : Encoding.Default;
 
 		// コンストラクタ
 		public ProfileMgr()
@@ -259,7 +265,7 @@ namespace ByrToBmp
 				// OpenOrCreate lets the first write create the file.
 				using(FileStream fs = new FileStream(s_file,FileMode.OpenOrCreate,FileAccess.ReadWrite,FileShare.Read))
 				using(StreamReader sr = new StreamReader(fs,Encoding.Default))
-				using(StreamWriter sw = new StreamWriter(fs,Encoding.Default))
+				using(StreamWriter sw = new StreamWriter(fs,WriteEncoding))
 				{
 					//ファイルポインタが、s_sectionの行を指している
 					r_status = Search (s_section,s_key,s_file,fs);
@@ -607,10 +613,10 @@ namespace ByrToBmp
                 using (FileStream fs =
                         new FileStream(s_file, FileMode.Truncate, FileAccess.ReadWrite, FileShare.Read))
                 {
-                    // Uses the same Encoding.Default as the byte-based reads, so the byte offsets
+                    // Uses the same text encoding as the byte-based reads, so the byte offsets
                     // stay consistent.
                     using (StreamWriter sw =
-                            new StreamWriter(fs, Encoding.Default))
+                            new StreamWriter(fs, WriteEncoding))
                     {
                         //结合回写Ini
                         sw.Write(WriteAllBuffer);
