@@ -404,7 +404,6 @@ namespace ByrToBmp
 					// thumbnail.
 					listByrImgView.Items[listByrImgView.Items.Count - 1].ImageIndex = listByrImgView.Items.Count - 1;
 					tmpBmp.Dispose();
-					img.Dispose();
 				}
 			}   
 			catch
