@@ -120,8 +120,9 @@ namespace ByrToBmp
 						{
 							if( nx == x && ny == y )
 								continue;
-							sum[BayerColor(nx, ny)] += src[ny * w + nx];
-							num[BayerColor(nx, ny)]++;
+							int c = BayerColor(nx, ny);
+							sum[c] += src[ny * w + nx];
+							num[c]++;
 						}
 
 					// The own colour is the own sample.
@@ -129,8 +130,8 @@ namespace ByrToBmp
 					num[BayerColor(x, y)] = 1;
 
 					// A 24-bit pixel is stored blue, green, red.
-					for(int c = 0; c < 3; c++)
-						line[x * 3 + 2 - c] = (byte)(num[c] > 0 ? sum[c] / num[c] : 0);
+					for(int rgb = 0; rgb < 3; rgb++)
+						line[x * 3 + 2 - rgb] = (byte)(num[rgb] > 0 ? sum[rgb] / num[rgb] : 0);
 				}
 				Marshal.Copy(line, 0, new IntPtr(bd.Scan0.ToInt64() + (long)y * bd.Stride), line.Length);
 			}
