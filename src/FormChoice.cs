@@ -109,7 +109,7 @@ namespace ByrToBmp
             this.AccessibleName = null;
             resources.ApplyResources(this, "$this");
             this.BackgroundImage = null;
-            this.CancelButton = this.thumbnailBtn;
+            this.CancelButton = this.cancelBtn;
             this.Controls.Add(this.label1);
             this.Controls.Add(this.cancelBtn);
             this.Controls.Add(this.thumbnailBtn);

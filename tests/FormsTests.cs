@@ -232,6 +232,14 @@ namespace ByrToBmp.Tests
 				Assert.Equal(DragDropEffects.Copy, drop(new[] { dir }));
 				Assert.Equal(DragDropEffects.Copy, drop(new[] { file, file }));
 			}
+
+			// Escape on the question asked for a lone folder cancels it.
+			using (FormChoice choice = new FormChoice())
+			{
+				choice.Show();
+				typeof(Form).GetMethod("ProcessDialogKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(choice, new object[] { Keys.Escape });
+				Assert.Equal(DialogResult.Cancel, choice.DialogResult);
+			}
 		}
 	}
 }
