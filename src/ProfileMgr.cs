@@ -440,6 +440,7 @@ namespace ByrToBmp
 						SectionNames.Add(sTmp);
 					}
 				}
+				r_status = true;
 			}
 			catch(Exception)
 			{
@@ -456,7 +457,7 @@ namespace ByrToBmp
 			// and rewrites the file.
 			foreach (string wSection in SectionNames)
 			{
-				DeletePrivateProfileSection(wSection,s_file);
+				if (!DeletePrivateProfileSection(wSection,s_file)) { r_status = false; }
 			}
 			return r_status;
 		}
@@ -606,7 +607,7 @@ namespace ByrToBmp
         /// <param name="WriteAllBuffer">ファイルに書き込むバッファ</param>
         private void UpDateProfileAll(string s_file, string WriteAllBuffer)
         {
-            // Exceptions are dropped here. The caller's return value is decided before this runs.
+            // Exceptions go on to the caller, whose catch returns false.
             try
             {
                 // ファイルを上書きモードで開く
@@ -625,6 +626,7 @@ namespace ByrToBmp
             }
             catch (Exception)
             {
+                throw;
             }
         }
         #endregion

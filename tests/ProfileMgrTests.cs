@@ -40,6 +40,9 @@ namespace ByrToBmp.Tests
 			Assert.True(pm.DeletePrivateProfileSection("A", ini));
 			Assert.Equal("-", pm.GetPrivateProfileString("A", "x", "-", ini));
 			Assert.Equal("5", pm.GetPrivateProfileString("B", "z", "-", ini));
+
+			Assert.True(pm.DeleteAllPrivateProfileSection(ini));
+			Assert.Equal("-", pm.GetPrivateProfileString("B", "z", "-", ini));
 		}
 
 		[Fact]
