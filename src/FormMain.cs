@@ -324,10 +324,10 @@ namespace ByrToBmp
 				{
 					argv[cnt - 1] = cmdline[cnt];
 
-					if( argv[cnt - 1].Substring(0, 3).ToLower() == "/o:" )
+					if( argv[cnt - 1].ToLower().StartsWith("/o:") )
 						outputFolder = argv[cnt - 1].Substring(3);
 
-					if( argv[cnt - 1].Substring(0, 3).ToLower() == "/f:" )
+					if( argv[cnt - 1].ToLower().StartsWith("/f:") )
 						iniFmt = argv[cnt - 1].Substring(3);
 				}
 
@@ -407,13 +407,12 @@ namespace ByrToBmp
 						else
 						{
 							buf    = new Bitmap[1];
-							FileStream pF = new FileStream(openImgFileDlg.FileName, FileMode.Open);
-
 							// The Bitmap copy is made before the stream is closed, because an
 							// image from Image.FromStream needs its stream open for as long as it
 							// lives.
-							buf[0] = new Bitmap((System.Drawing.Image.FromStream(pF)));
-							pF.Close();
+							using( FileStream pF = new FileStream(openImgFileDlg.FileName, FileMode.Open) )
+							using( System.Drawing.Image img = System.Drawing.Image.FromStream(pF) )
+								buf[0] = new Bitmap(img);
 							bm.camno = 1;
 						}
 
@@ -424,6 +423,9 @@ namespace ByrToBmp
 						dDlg.Activate();
 						dDlg.ShowInTaskbar = false;
 						dDlg.ShowDialog();
+						// FormDisp disposes itself on close; the bitmaps it showed are freed here.
+						foreach( Bitmap b in buf )
+							b.Dispose();
 					}
 					catch
 					{
@@ -539,6 +541,7 @@ namespace ByrToBmp
 				FormChoice chDlg = new FormChoice();
 
 				rt = chDlg.ShowDialog();
+				chDlg.Dispose();
 				// Lets the form repaint after the dialog closes, before the long conversion
 				// starts.
 				Application.DoEvents();
@@ -583,7 +586,6 @@ namespace ByrToBmp
 				{
 					FormProgress pgDlg;
 					
-					pgDlg = new FormProgress();
 					pgDlg = new FormProgress();
 
 					pgDlg.SetChangeFile(fileName);

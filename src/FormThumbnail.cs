@@ -197,7 +197,7 @@ namespace ByrToBmp
 		{
 			System.Drawing.Bitmap thumb   = new System.Drawing.Bitmap(w, h);
 			System.Drawing.Graphics graph = System.Drawing.Graphics.FromImage(thumb);
-			graph.FillRectangle(new System.Drawing.SolidBrush(System.Drawing.Color.White), 0, 0, w, h);
+			graph.FillRectangle(System.Drawing.Brushes.White, 0, 0, w, h);
 
 			float ratio_w = (float)w/(float)image.Width;
 			float ratio_h = (float)h/(float)image.Height;
@@ -280,12 +280,11 @@ namespace ByrToBmp
 				else
 				{
 					bmp = new System.Drawing.Bitmap[1];
-					System.IO.FileStream fs;
-					fs = new System.IO.FileStream(listByrImgView.SelectedItems [0].Tag.ToString(), System.IO.FileMode.Open, System.IO.FileAccess.Read);
 					// The image is copied into a new Bitmap so the stream can be closed; an image
 					// from FromStream needs its stream kept open.
-					bmp [0] = new System.Drawing.Bitmap(System.Drawing.Image.FromStream(fs));
-					fs.Close();
+					using (System.IO.FileStream fs = new System.IO.FileStream(listByrImgView.SelectedItems [0].Tag.ToString(), System.IO.FileMode.Open, System.IO.FileAccess.Read))
+					using (System.Drawing.Image img = System.Drawing.Image.FromStream(fs))
+						bmp [0] = new System.Drawing.Bitmap(img);
 					// Plain images always give a single view.
 					bayerm.camno = 1;
 				}
@@ -297,6 +296,9 @@ namespace ByrToBmp
 				formDisp.Activate();
 				formDisp.ShowInTaskbar = false;
 				formDisp.ShowDialog();
+				// FormDisp disposes itself on close; the bitmaps it showed are freed here.
+				foreach (System.Drawing.Bitmap b in bmp)
+					b.Dispose();
 			}
 			catch
 			{
