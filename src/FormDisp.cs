@@ -197,7 +197,7 @@ namespace ByrToBmp
         /// <param name="no">表示対象画像No</param>
         public void DispBmp(int no)
         {
-            pictureBox1.Image = dispBmp[imgDispNo];
+            pictureBox1.Image = dispBmp[no];
             pictureBox1.Refresh();
         }
 
