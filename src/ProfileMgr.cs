@@ -58,7 +58,6 @@ namespace ByrToBmp
 			//セクションにHITしているか
 			//フィアルドにHITしているか
 			bool mch = false;
-			bool f_mch = false;
 			if(File.Exists(s_file))
 			{
 				//一致しているか
@@ -66,9 +65,8 @@ namespace ByrToBmp
 				while(true)
 				{
 					//iniファイルのサイズを調べて必要な容量を予約
-					byte[] ReadBuffer = null;
 					//日本語の文字が入っていてもいいように
-					ReadBuffer = new byte[1024];
+					byte[] ReadBuffer = new byte[1024];
 					Encoding enc = Encoding.Default;
 					// 1行読む
 					int j = 0;	//j バイト読み込んだ
@@ -161,8 +159,6 @@ namespace ByrToBmp
 					}
 				}
 				//i_flagをtrueにしてループを抜ける
-				f_mch = true;
-				mch = false;
 				return i_flag;
 			}
 			else
@@ -512,13 +508,11 @@ namespace ByrToBmp
 		/// <returns>文字列</returns>
 		private string ReadStr1(FileStream fs)
 		{
-			StreamReader sr = new StreamReader(fs,Encoding.Default);
 			//検索文字列より前の文字列を(改行文字を取り除かず)s1に格納
 			int CountReadByte = (int)fs.Position ;
-			byte[] ReadBuffer = null;
 			// The stream must be just past the line that set DummyLength. Returns the bytes from
 			// file start up to that line and leaves the position at its start.
-			ReadBuffer = new byte[CountReadByte-DummyLength];
+			byte[] ReadBuffer = new byte[CountReadByte-DummyLength];
 			fs.Seek(0,SeekOrigin.Begin);
 			fs.Read(ReadBuffer,0,CountReadByte - DummyLength);
 			//二進数を、文字列に直す操作
@@ -535,7 +529,6 @@ namespace ByrToBmp
 		/// <param name="fs">ファイルストリーム</param>
 		private void SearchStr(bool call, string s_section, FileStream fs)
 		{
-			StreamReader sr = new StreamReader(fs,Encoding.Default);
 			// With call true, scans from the file start to the header of s_section. With call
 			// false, skips the current line and stops at the next line starting with '['.
 			if(call) 
@@ -547,8 +540,7 @@ namespace ByrToBmp
 			}
 			do {
 				//日本語の文字が入っていてもいいように;
-				byte[] ReadBuffer = null;
-				ReadBuffer = new byte[1024];
+				byte[] ReadBuffer = new byte[1024];
 				System.Text.Encoding enc = System.Text.Encoding.Default;
 				// 1行読む
 				int j = 0;	//j バイト読み込んだ数
@@ -608,25 +600,18 @@ namespace ByrToBmp
         private void UpDateProfileAll(string s_file, string WriteAllBuffer)
         {
             // Exceptions go on to the caller, whose catch returns false.
-            try
+            // ファイルを上書きモードで開く
+            using (FileStream fs =
+                    new FileStream(s_file, FileMode.Truncate, FileAccess.ReadWrite, FileShare.Read))
             {
-                // ファイルを上書きモードで開く
-                using (FileStream fs =
-                        new FileStream(s_file, FileMode.Truncate, FileAccess.ReadWrite, FileShare.Read))
+                // Uses the same text encoding as the byte-based reads, so the byte offsets
+                // stay consistent.
+                using (StreamWriter sw =
+                        new StreamWriter(fs, WriteEncoding))
                 {
-                    // Uses the same text encoding as the byte-based reads, so the byte offsets
-                    // stay consistent.
-                    using (StreamWriter sw =
-                            new StreamWriter(fs, WriteEncoding))
-                    {
-                        //结合回写Ini
-                        sw.Write(WriteAllBuffer);
-                    }
+                    //结合回写Ini
+                    sw.Write(WriteAllBuffer);
                 }
-            }
-            catch (Exception)
-            {
-                throw;
             }
         }
         #endregion
