@@ -199,12 +199,12 @@ namespace ByrToBmp
 			System.Drawing.Graphics graph = System.Drawing.Graphics.FromImage(thumb);
 			graph.FillRectangle(System.Drawing.Brushes.White, 0, 0, w, h);
 
-			float ratio_w = (float)w/(float)image.Width;
-			float ratio_h = (float)h/(float)image.Height;
+			float ratio_w = (float)w/image.Width;
+			float ratio_h = (float)h/image.Height;
 			float ratio = Math.Min(ratio_w, ratio_h);
 
-			ratio_w = (float)(image.Width  * ratio);
-			ratio_h  = (float)(image.Height * ratio);
+			ratio_w = image.Width  * ratio;
+			ratio_h  = image.Height * ratio;
 			graph.DrawImage(image, (w-ratio_w)/2, (h-ratio_h)/2, ratio_w, ratio_h);
 			graph.Dispose();
 
@@ -396,8 +396,7 @@ namespace ByrToBmp
 					{
 						continue;
 					}
-					Image img = createThumbnail(tmpBmp, 160, 120);
-					imageList.Images.Add(img);
+					imageList.Images.Add(createThumbnail(tmpBmp, 160, 120));
 					listByrImgView.Items.Add(Path.GetFileName(fileList[i]), i);
 					// Count - 1 is used instead of i because i runs ahead of the item count once a
 					// file has been skipped.
