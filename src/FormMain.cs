@@ -462,7 +462,7 @@ namespace ByrToBmp
 			proFile = new ProfileMgr();
 			// The settings file sits in the executable's folder, the same path GetFileFormat
 			// builds.
-			proFileName = Path.GetDirectoryName(Application.ExecutablePath) + "\\\\" + FormMain.iniFileName;
+			proFileName = Path.GetDirectoryName(Application.ExecutablePath) + "\\" + FormMain.iniFileName;
 
 			imgFormat = GetFileFormat();
 			
@@ -493,7 +493,7 @@ namespace ByrToBmp
 		{
 			ProfileMgr proFile = new ProfileMgr();
 
-			string proFileName = Path.GetDirectoryName(Application.ExecutablePath) + "\\\\" + FormMain.iniFileName;
+			string proFileName = Path.GetDirectoryName(Application.ExecutablePath) + "\\" + FormMain.iniFileName;
 
 			// Section SAVEIMAGE, key FORMAT; "bmp" is returned when the key is absent.
 			return proFile.GetPrivateProfileString("SAVEIMAGE", "FORMAT", "bmp", proFileName);

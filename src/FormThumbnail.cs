@@ -479,7 +479,7 @@ namespace ByrToBmp
         private void FormThumbnail_Closed(object sender, System.EventArgs e)
         {
             ProfileMgr objProf = new ProfileMgr();
-            string sPath = Path.GetDirectoryName( Application.ExecutablePath) + "\\\\byrtobmp.ini";
+            string sPath = Path.GetDirectoryName( Application.ExecutablePath) + "\\" + FormMain.iniFileName;
             // Writes 0 if no button is checked.
             objProf.WritePrivateProfileString(sectionName, keyName, getCheckedDispImg().ToString(), sPath);
         }
@@ -489,7 +489,7 @@ namespace ByrToBmp
             int disp;
             ProfileMgr objProf = new ProfileMgr();
 
-            string sPath = Path.GetDirectoryName(Application.ExecutablePath) + "\\\\byrtobmp.ini";
+            string sPath = Path.GetDirectoryName(Application.ExecutablePath) + "\\" + FormMain.iniFileName;
             // The default is 1 (byr) when the key is missing. Values outside 1..4 leave the
             // designer default, with byr checked.
             disp = objProf.GetPrivateProfileInt(sectionName, keyName, 1, sPath);

@@ -59,7 +59,7 @@ namespace ByrToBmp.Tests
 		/// </summary>
 		public static string IniPath(string exePath)
 		{
-			return Path.GetDirectoryName(exePath) + "\\\\" + FormMain.iniFileName;
+			return Path.GetDirectoryName(exePath) + "\\" + FormMain.iniFileName;
 		}
 
 		public static string IniPath()
