@@ -264,8 +264,6 @@ namespace ByrToBmp
         /// <param name="e">イベントオブジェクト</param>
         private void saveFilebtn_Click(object sender, System.EventArgs e)
         {
-            FiltLibIF wFiltLibIF = new FiltLibIF();
-
             //ファイル名決定
             saveFileDialog.InitialDirectory =
                     Path.GetDirectoryName(fileName);

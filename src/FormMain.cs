@@ -115,7 +115,6 @@ namespace ByrToBmp
 		private System.Windows.Forms.OpenFileDialog openImgFileDlg;
 		private System.ComponentModel.IContainer components;
 
-		private FiltLibIF FiltLib;
 		private ProfileMgr proFile;
 		private string  imgFormat;
 		private string proFileName;
@@ -458,7 +457,6 @@ namespace ByrToBmp
 		}
 		private void FormMain_Load(object sender, System.EventArgs e)
 		{
-			FiltLib = new FiltLibIF();
 			proFile = new ProfileMgr();
 			// The settings file sits in the executable's folder, the same path GetFileFormat
 			// builds.
